@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using alphaFrameWork;
 
 namespace AutomationClassLibrary.BusinessObjects
 {
@@ -236,5 +237,39 @@ namespace AutomationClassLibrary.BusinessObjects
 
         }
 
+    }
+
+    /// <summary>
+    /// Reads one pin row (ID, Name) of table FilPin into Fields.
+    /// </summary>
+    public class FilPin
+    {
+        private ItemFilPinModel _fields;
+        private datalayer _DataLayer = new datalayer();
+
+        public FilPin(string StringToFind)
+        {
+            Fields = new ItemFilPinModel(StringToFind);
+        }
+
+        public ItemFilPinModel Fields
+        {
+            get { return _fields; }
+            set { _fields = value; }
+        }
+
+        /// <summary>
+        /// Returns the number of matching rows; zero leaves Fields as they were.
+        /// </summary>
+        public int Read(string idToFind)
+        {
+            DataTable dt = _DataLayer.ReadDataTable("SELECT ID, Name FROM FilPin Where ID = @p0", new object[] { idToFind });
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                _fields.id = dt.Rows[i]["ID"].ToString();
+                _fields.name = dt.Rows[i]["Name"].ToString();
+            }
+            return dt.Rows.Count;
+        }
     }
 }

@@ -116,15 +116,14 @@ namespace AutomationClassLibrary.BusinessObjects
         public DataTable ReadZoomMaxFromController(string controller)
         {
             // The inner query finds each pin's latest timestamp for the controller; joining back
-            // on timestamp and pin returns that latest row, and two rows sharing the same time and
-            // pin would both appear.
+            // on controller, timestamp and pin returns that latest row.
             string SQL = "SELECT RelaysSnaps_1.Controller, "
                 + "                RelaysSnaps_1.Pin, "
                 + "                RelaysSnaps_1.[Value], RelaysSnaps_1.ms, RelaysSnaps_1.replays "
-                + "       FROM (SELECT RelaysSnaps.Pin, "
+                + "       FROM (SELECT RelaysSnaps.Controller, RelaysSnaps.Pin, "
                 + "               MAX(RelaysSnaps.RegDateTime) AS RegDateTime "
                 + "               FROM RelaysSnaps LEFT OUTER JOIN Controllers ON RelaysSnaps.Controller = Controllers.Id "
-                + "               WHERE (Controllers.Id = '" + Esc(controller) + "') GROUP BY RelaysSnaps.Controller, RelaysSnaps.Pin) AS MAXRelaysSnap LEFT OUTER JOIN RelaysSnaps AS RelaysSnaps_1 ON MAXRelaysSnap.RegDateTime = RelaysSnaps_1.RegDateTime AND MAXRelaysSnap.Pin = RelaysSnaps_1.Pin";
+                + "               WHERE (Controllers.Id = '" + Esc(controller) + "') GROUP BY RelaysSnaps.Controller, RelaysSnaps.Pin) AS MAXRelaysSnap LEFT OUTER JOIN RelaysSnaps AS RelaysSnaps_1 ON MAXRelaysSnap.RegDateTime = RelaysSnaps_1.RegDateTime AND MAXRelaysSnap.Pin = RelaysSnaps_1.Pin AND MAXRelaysSnap.Controller = RelaysSnaps_1.Controller";
             return _DataLayer.ReadDataTable(SQL);
         }
 
@@ -136,10 +135,10 @@ namespace AutomationClassLibrary.BusinessObjects
             string SQL = "SELECT RelaysSnaps_1.Controller, "
                 + "                RelaysSnaps_1.Pin, "
                 + "                RelaysSnaps_1.[Value], RelaysSnaps_1.ms, RelaysSnaps_1.replays "
-                + "       FROM (SELECT RelaysSnaps.Pin, "
+                + "       FROM (SELECT RelaysSnaps.Controller, RelaysSnaps.Pin, "
                 + "               MAX(RelaysSnaps.RegDateTime) AS RegDateTime "
                 + "               FROM RelaysSnaps LEFT OUTER JOIN Controllers ON RelaysSnaps.Controller = Controllers.Id "
-                + "               WHERE (Controllers.Block = '" + Esc(block) + "' And RelaysSnaps.RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + ") GROUP BY RelaysSnaps.Controller, RelaysSnaps.Pin) AS MAXRelaysSnap LEFT OUTER JOIN RelaysSnaps AS RelaysSnaps_1 ON MAXRelaysSnap.RegDateTime = RelaysSnaps_1.RegDateTime AND MAXRelaysSnap.Pin = RelaysSnaps_1.Pin";
+                + "               WHERE (Controllers.Block = '" + Esc(block) + "' And RelaysSnaps.RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + ") GROUP BY RelaysSnaps.Controller, RelaysSnaps.Pin) AS MAXRelaysSnap LEFT OUTER JOIN RelaysSnaps AS RelaysSnaps_1 ON MAXRelaysSnap.RegDateTime = RelaysSnaps_1.RegDateTime AND MAXRelaysSnap.Pin = RelaysSnaps_1.Pin AND MAXRelaysSnap.Controller = RelaysSnaps_1.Controller";
             return _DataLayer.ReadDataTable(SQL);
         }
 

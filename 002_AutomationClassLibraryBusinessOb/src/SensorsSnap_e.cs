@@ -145,19 +145,17 @@ namespace AutomationClassLibrary.BusinessObjects
         public DataTable ReadZoomMax(string block, DateTime dt)
         {
             string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
-            // The newest reading per controller and pin in the block up to dt. The outer join
-            // matches on time and pin only, so two controllers sharing a pin name and timestamp
-            // produce extra rows.
+            // The newest reading per controller and pin in the block up to dt.
             string _sRead = "SELECT SensorsSnaps_1.Controller," +
                 "                SensorsSnaps_1.Pin," +
                 "                SensorsSnaps_1.[Value]," +
                 "                SensorsSnaps_1.Alarm" +
-                " FROM    (SELECT SensorsSnaps.Pin," +
+                " FROM    (SELECT SensorsSnaps.Controller, SensorsSnaps.Pin," +
                 "            MAX(SensorsSnaps.RegDateTime) AS RegDateTime" +
                 "            FROM SensorsSnaps LEFT OUTER JOIN Controllers ON SensorsSnaps.Controller = Controllers.Id" +
                 "    WHERE (Controllers.Block = '" + Sql(block) + "' And SensorsSnaps.RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + ") GROUP BY SensorsSnaps.Controller, SensorsSnaps.Pin) AS MAXSensorSnap" +
                 "          LEFT OUTER JOIN SensorsSnaps AS SensorsSnaps_1 ON MAXSensorSnap.RegDateTime = SensorsSnaps_1.RegDateTime" +
-                " AND MAXSensorSnap.Pin = SensorsSnaps_1.Pin";
+                " AND MAXSensorSnap.Pin = SensorsSnaps_1.Pin AND MAXSensorSnap.Controller = SensorsSnaps_1.Controller";
 
             return _DataLayer.ReadDataTable(_sRead);
         }

@@ -335,10 +335,9 @@ namespace AutomationSocketServer
                 }
                 try
                 {
-                    SensorsSnap _write = new SensorsSnap();
                     for (int i = 0; i < table.Rows.Count; i++)
                     {
-                        
+                        SensorsSnap _write = new SensorsSnap();
                         _write.Fields.Controller.Id = table.Rows[i]["Controller"].ToString();
                         _write.Fields.Pin = table.Rows[i]["Pin"].ToString();
                         _write.Fields.IOTms = Convert.ToDouble(table.Rows[i]["ms"].ToString());
