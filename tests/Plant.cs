@@ -61,16 +61,7 @@ namespace Automation.Tests
             type.Fields.Calibration = "value * 0.1";
             type.Fields.Gauge.id = "1";
             Assert.Equal("", type.Insert());
-            Sensors sensor = new Sensors();
-            sensor.Fields.Id = "S1";
-            sensor.Fields.Description = "Air";
-            sensor.Fields.Controller.Id = "C1";
-            sensor.Fields.SensorType.Id = "T1";
-            sensor.Fields.Pin.id = "P1";
-            sensor.Fields.Theme.id = "2";
-            sensor.Fields.Alarm = "value > 30";
-            sensor.Fields.Filter = filter;
-            Assert.Equal("", sensor.Insert());
+            Sensor("S1", "P1", filter);
             Relays relay = new Relays();
             relay.Fields.Id = "R1";
             relay.Fields.Description = "Fan";
@@ -78,6 +69,21 @@ namespace Automation.Tests
             relay.Fields.Pin.id = "P2";
             relay.Fields.pictureOn = new byte[] { 1, 2 };
             Assert.Equal("", relay.Insert());
+        }
+
+        /// <summary>Stores a sensor "Air" of type T1 on controller C1, theme 2, alarm value &gt; 30.</summary>
+        protected static void Sensor(string id, string pin, double filter = 0)
+        {
+            Sensors sensor = new Sensors();
+            sensor.Fields.Id = id;
+            sensor.Fields.Description = "Air";
+            sensor.Fields.Controller.Id = "C1";
+            sensor.Fields.SensorType.Id = "T1";
+            sensor.Fields.Pin.id = pin;
+            sensor.Fields.Theme.id = "2";
+            sensor.Fields.Alarm = "value > 30";
+            sensor.Fields.Filter = filter;
+            Assert.Equal("", sensor.Insert());
         }
 
         /// <summary>Stores a raw reading of sensor S1 taken at the given time.</summary>

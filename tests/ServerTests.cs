@@ -141,14 +141,7 @@ namespace Automation.Tests
         private static void SecondSensor()
         {
             Pin("P3", "A1");
-            Sensors sensor = new Sensors();
-            sensor.Fields.Id = "S2";
-            sensor.Fields.Controller.Id = "C1";
-            sensor.Fields.SensorType.Id = "T1";
-            sensor.Fields.Pin.id = "P3";
-            sensor.Fields.Theme.id = "0";
-            sensor.Fields.Alarm = "value > 30";
-            Assert.Equal("", sensor.Insert());
+            Sensor("S2", "P3");
         }
 
         private static List<string> Stored()
