@@ -31,11 +31,11 @@ namespace Automation.Tests
             Controllers read = new Controllers();
             Assert.Equal("", read.Read(id));
             Assert.Equal(30, read.Fields.InterValP);
-            read.Fields.InterValR = 4;
-            Assert.Equal("", read.Update());
+            read.Fields.InterValR = 4.5;
+            CommaDecimals(() => Assert.Equal("", read.Update()));
             Controllers again = new Controllers();
             again.Read(id);
-            Assert.Equal(4, again.Fields.InterValR);
+            Assert.Equal(4.5, again.Fields.InterValR);
 
             Build();
             Assert.Equal(2, new Controllers("%").ReadZoom("").Rows.Count);
@@ -167,10 +167,13 @@ namespace Automation.Tests
         [Fact]
         public void SensorsSnapAlarmFilterUpdateAndDelete()
         {
-            Build(filter: 1);
-            Assert.Equal("", Snap(250, Noon));
-            Assert.Equal("", Snap(255, Noon.AddSeconds(1)));
-            Assert.Equal("", Snap(400, Noon.AddSeconds(2)));
+            CommaDecimals(() =>
+            {
+                Build(filter: 0.5);
+                Assert.Equal("", Snap(250, Noon));
+                Assert.Equal("", Snap(253, Noon.AddSeconds(1)));
+                Assert.Equal("", Snap(400, Noon.AddSeconds(2)));
+            });
             DataTable rows = new SensorsSnap("%").ReadZoom("");
             Assert.Equal(new[] { "40", "25" }, Column(rows, "Value"));
             Assert.Equal(new[] { "1", "0" }, Column(rows, "Alarm"));
@@ -191,28 +194,39 @@ namespace Automation.Tests
         public void SensorsSnapHistoryReads()
         {
             Build();
-            Snap(100, Noon.AddSeconds(-20));
-            Snap(200, Noon.AddSeconds(-10));
-            Snap(400, Noon);
+            int[] raws = { 100, 100, 400, 300, 500 };
+            for (int i = 0; i < raws.Length; i++)
+                Snap(raws[i], Noon.AddSeconds(10 * i - 40));
             SensorsSnap history = new SensorsSnap();
-            Assert.Equal(40, history.ReadMax("C1", "A0"), 6);
+            Assert.Equal(50, history.ReadMax("C1", "A0"), 6);
             string id = history.ReadMaxId("C1", "A0", Noon.AddSeconds(-5));
             history.Read(id);
-            Assert.Equal(20, history.Fields.Value, 6);
+            Assert.Equal(30, history.Fields.Value, 6);
 
+            Controllers second = new Controllers();
+            second.Fields.Id = "C2";
+            second.Fields.Block.id = "05";
+            Assert.Equal("", second.Insert());
+            Sensor("S2", "P1", controller: "C2");
+            SensorsSnap other = new SensorsSnap();
+            other.Fields.Controller.Id = "C2";
+            other.Fields.Pin = "A0";
+            other.Fields.IOTValue = 700;
+            other.Fields.RegDateTime = Noon.AddSeconds(-10);
+            Assert.Equal("", other.Insert());
             DataTable max = history.ReadZoomMax("05", Noon.AddSeconds(-5));
-            Assert.Equal(new[] { "20" }, Column(max, "Value"));
-            Assert.Equal(new[] { "0" }, Column(max, "Alarm"));
-            Assert.Equal(3, history.ReadDates("05", Noon).Rows.Count);
-            Assert.Equal(new[] { "40", "20" }, Column(history.ReadSnaps(Noon, "C1", "A0", 2), "Value"));
-            Assert.Equal(new[] { "40", "20", "20", "10" }, Column(history.ReadSnapsTime(Noon, "C1", "A0", 5, 4), "Value"));
+            Assert.Equal(new[] { "C1=30/0", "C2=70/1" }, max.Rows.Cast<DataRow>().Select(r => r["Controller"] + "=" + r["Value"] + "/" + r["Alarm"]).OrderBy(r => r));
+            Assert.Equal(6, history.ReadDates("05", Noon).Rows.Count);
+            Assert.Equal(new[] { "50", "30" }, Column(history.ReadSnaps(Noon, "C1", "A0", 2), "Value"));
+            Assert.Equal(new[] { "50", "30", "30", "40" }, Column(history.ReadSnapsTime(Noon, "C1", "A0", 5, 4), "Value"));
             DataTable avr = history.ReadSnapsAvr(Noon, "C1", "A0", 10, 4);
-            Assert.Equal(70.0 / 3, (double)avr.Rows[0]["Value"], 6);
-            Assert.Equal(17.5, (double)avr.Rows[1]["Value"], 6);
+            Assert.Equal(28, (double)avr.Rows[0]["Value"], 6);
+            Assert.Equal(32.5, (double)avr.Rows[1]["Value"], 6);
+            // The period is the 3 newest readings up to -10 s (10, 40, 30); the global values cover all five.
             DataTable avg = history.ReadSnapsAvg(Noon.AddSeconds(-10), "C1", new List<string> { "A0" }, 10, 3);
             Assert.Equal(new[] { "Average Median (1th value)", "Average Mode (more often value)", "Average range (Max - Min)", "Max", "Min" }, Column(avg, "Description"));
-            Assert.Equal(new[] { "20", "20", "10", "20", "10" }, Column(avg, "Period"));
-            Assert.Equal(new[] { "20", "40", "30", "40", "10" }, Column(avg, "Global"));
+            Assert.Equal(new[] { "30", "40", "30", "40", "10" }, Column(avg, "Period"));
+            Assert.Equal(new[] { "30", "10", "40", "50", "10" }, Column(avg, "Global"));
         }
 
         private static string RelaySnap(string value, DateTime at)
@@ -231,9 +245,10 @@ namespace Automation.Tests
         {
             Build();
             string first = RelaySnap("1", Noon.AddSeconds(-10));
-            RelaySnap("0", Noon);
+            string last = RelaySnap("0", Noon);
             RelaysSnaps snaps = new RelaysSnaps();
             Assert.Equal("0", snaps.ReadMax("C1", "D0"));
+            Assert.Equal(last, snaps.ReadMax("C1", "D0", null, true));
             Assert.Equal(first, snaps.ReadMax("C1", "D0", Noon.AddSeconds(-5), true));
             Assert.Equal("", snaps.Read(first));
             Assert.Equal("Greenhouse", snaps.Fields.Controller.Description);
@@ -250,19 +265,20 @@ namespace Automation.Tests
         public void RelaysSnapsHistoryReads()
         {
             Build();
-            RelaySnap("1", Noon.AddSeconds(-20));
-            RelaySnap("1", Noon.AddSeconds(-10));
-            RelaySnap("0", Noon);
+            string[] values = { "0", "0", "1", "1", "0" };
+            for (int i = 0; i < values.Length; i++)
+                RelaySnap(values[i], Noon.AddSeconds(10 * i - 40));
             RelaysSnaps history = new RelaysSnaps();
             Assert.Equal(new[] { "0" }, Column(history.ReadZoomMax("05", Noon), "Value"));
             Assert.Equal(new[] { "1" }, Column(history.ReadZoomMax("05", Noon.AddSeconds(-1)), "Value"));
             Assert.Equal(new[] { "0", "1" }, Column(history.ReadSnaps(Noon, "C1", "D0", 2), "Value"));
             Assert.Equal(new[] { "0", "1", "1", "0" }, Column(history.ReadSnapsTime(Noon, "C1", "D0", 10, 4), "Value"));
-            DataTable avr = history.ReadSnapsAvr(Noon, "C1", "D0", 10, 4);
-            Assert.Equal(2.0 / 3, (double)avr.Rows[0]["Value"], 6);
+            DataTable avr = history.ReadSnapsAvr(Noon, "C1", "D0", 10, 2);
+            Assert.Equal(0.4, (double)avr.Rows[0]["Value"], 6);
             Assert.Equal(0.5, (double)avr.Rows[1]["Value"], 6);
             DataTable avg = history.ReadSnapsAvg(Noon, "C1", new List<string> { "D0" }, 10, 3);
-            Assert.Equal(new[] { "1", "1", "0", "0", "0" }, Column(avg, "Period"));
+            Assert.Equal(new[] { "1", "1", "1", "1", "0" }, Column(avg, "Period"));
+            Assert.Equal(new[] { "0", "0", "1", "1", "0" }, Column(avg, "Global"));
         }
 
         [Fact]
@@ -332,6 +348,11 @@ namespace Automation.Tests
             controller.Fields.Description = "kept";
             Assert.Equal("Unable to read registration! \n\nThis record does not exist or is deleted!", controller.Read("none"));
             Assert.Equal("kept", controller.Fields.Description);
+            SensorsSnap snap = new SensorsSnap();
+            snap.Fields.Controller.Id = "C1";
+            snap.Fields.Pin = "A0";
+            Assert.Equal("Unable to read registration! \n\nThis record does not exist or is deleted!", snap.Insert());
+            Assert.Equal("Unable to read registration! \n\nThis record does not exist or is deleted!", snap.Update());
             ProData data = new ProData();
             data.Fields.Id = "none";
             Assert.Equal("Unable to update registration\n\nThis record does not exist or is not deleted!", data.Update());

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using AutomationClassLibrary.BusinessObjects;
 using alphaFrameWork;
@@ -37,6 +38,14 @@ namespace Automation.Tests
             File.WriteAllText(Path.Combine(Folder, "customization", "alphaframework.ini"), lines);
         }
 
+        /// <summary>Runs action under a culture that writes decimals with a comma.</summary>
+        protected static void CommaDecimals(Action action)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { action(); } finally { CultureInfo.CurrentCulture = culture; }
+        }
+
         protected static void Pin(string id, string name)
         {
             Assert.True(new datalayer().ExecuteNonQuery("INSERT INTO FilPin (ID, Name) VALUES (@p0, @p1)", new object[] { id, name }));
@@ -71,13 +80,13 @@ namespace Automation.Tests
             Assert.Equal("", relay.Insert());
         }
 
-        /// <summary>Stores a sensor "Air" of type T1 on controller C1, theme 2, alarm value &gt; 30.</summary>
-        protected static void Sensor(string id, string pin, double filter = 0)
+        /// <summary>Stores a sensor "Air" of type T1, theme 2, alarm value &gt; 30.</summary>
+        protected static void Sensor(string id, string pin, double filter = 0, string controller = "C1")
         {
             Sensors sensor = new Sensors();
             sensor.Fields.Id = id;
             sensor.Fields.Description = "Air";
-            sensor.Fields.Controller.Id = "C1";
+            sensor.Fields.Controller.Id = controller;
             sensor.Fields.SensorType.Id = "T1";
             sensor.Fields.Pin.id = pin;
             sensor.Fields.Theme.id = "2";

@@ -257,7 +257,7 @@ namespace Automation.Tests
         {
             Build();
             Start();
-            Assert.Equal("True<EOF>", Request("<NewDataSet><SensorsSnaps><Controller>C1</Controller><EOF>"));
+            Assert.Equal("False<EOF>", Request("<NewDataSet><SensorsSnaps><Controller>C1</Controller><EOF>"));
             Assert.Empty(Stored());
             Assert.Equal(new[] { "InterValP=0", "InterValD=0", "InterValA=0", "InterValR=0" }, Params(Request("GetParams:C9<EOF>")));
         }

@@ -47,8 +47,9 @@ namespace reload
                 process.StartInfo.FileName = "AutomationSocketServer.exe";
                 process.Start();
             }
-            catch
+            catch (Exception e)
             {
+                Console.WriteLine(e.Message);
             }
         }
     }

@@ -2,6 +2,7 @@ namespace AutomationClassLibrary.BusinessObjects
 {
     using System;
     using System.Data;
+    using System.Globalization;
     using System.Web;
     using alphaFrameWork;
 
@@ -73,9 +74,7 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public bool Update()
         {
-            // Comments and Description have quotes swapped for a backtick rather than doubled, so
-            // a stored apostrophe reads back as a backtick.
-            string SQL = "Update Controllers Set Comments = '" + _Fields.Comments.Replace("'", "`") + "', Description = '" + _Fields.Description.ToString().Replace("'", "`") + "', Block = '" + Esc(_Fields.Block.id.ToString()) + "', InterValA = " + _Fields.InterValA.ToString() + ", InterValD = " + _Fields.InterValD.ToString() + ", InterValP = " + _Fields.InterValP.ToString() + ", InterValR = " + _Fields.InterValR.ToString() + " Where id = '" + Esc(_Fields.Id) + "'";
+            string SQL = "Update Controllers Set Comments = '" + _Fields.Comments.Replace("'", "''") + "', Description = '" + _Fields.Description.ToString().Replace("'", "''") + "', Block = '" + Esc(_Fields.Block.id.ToString()) + "', InterValA = " + _Fields.InterValA.ToString(CultureInfo.InvariantCulture) + ", InterValD = " + _Fields.InterValD.ToString(CultureInfo.InvariantCulture) + ", InterValP = " + _Fields.InterValP.ToString(CultureInfo.InvariantCulture) + ", InterValR = " + _Fields.InterValR.ToString(CultureInfo.InvariantCulture) + " Where id = '" + Esc(_Fields.Id) + "'";
             if (_DataLayer.ExecuteNonQuery(SQL))
             {
                 // The picture is written as a separate parameterised statement, and its result is

@@ -51,10 +51,7 @@ namespace AutomationClassLibrary.BusinessObjects
         /// </summary>
         public bool Insert()
         {
-            // Quotes are removed here rather than doubled, so an Id with a quote is stored
-            // differently from how Update and Delete match it, and the follow-up Update finds no
-            // row.
-            string dbString = "Insert Into ProData (ID) Values ('" + _fields.Id.Replace("'", "") + "')";
+            string dbString = "Insert Into ProData (ID) Values ('" + Quote(_fields.Id) + "')";
             if (_DataLayer.ExecuteNonQuery(dbString, null, "", ""))
             {
                 if (Update() == true) return true;
@@ -69,9 +66,8 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public bool Update()
         {
-            // Description and CodeC have quotes turned into backticks instead of doubled; Read
-            // turns them back only for CodeC.
-            string dbString = "Update ProData Set Description = '" + _fields.Description.Replace("'", "`") + "' , CodeC = '" + _fields.CodeC.Replace("'", "`") + "' , DefStatus = '" + Quote(_fields.DefStatus) + "', Serial = '" + Quote(_fields.Serial.ToString()) + "' Where ID = '" + Quote(_fields.Id) + "'";
+            // CodeC has quotes turned into backticks, which Read turns back.
+            string dbString = "Update ProData Set Description = '" + _fields.Description.Replace("'", "''") + "' , CodeC = '" + _fields.CodeC.Replace("'", "`") + "' , DefStatus = '" + Quote(_fields.DefStatus) + "', Serial = '" + Quote(_fields.Serial.ToString()) + "' Where ID = '" + Quote(_fields.Id) + "'";
             return _DataLayer.ExecuteNonQuery(dbString, null, "", "");
         }
 

@@ -3,6 +3,7 @@ namespace AutomationClassLibrary.BusinessObjects
     using System;
     using System.Collections.Generic;
     using System.Data;
+    using System.Globalization;
     using System.Web;
     using alphaFrameWork;
 
@@ -67,7 +68,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 // Timestamps are written in sortable yyyy-MM-dd HH:mm:ss form between the
                 // datalayer's date delimiter, so comparisons in later queries work on the same
                 // format.
-                string SQL = "Update RelaysSnaps Set Controller = '" + Esc(_Fields.Controller.Id) + "', RegDateTime = " + _DataLayer.dateMark() + _Fields.RegDateTime.ToString("yyyy-MM-dd HH:mm:ss") + _DataLayer.dateMark() + ", Pin = '" + Esc(_Fields.Pin.ToString()) + "', [Value] = '" + Esc(_Fields.Value.ToString()) + "', ms = " + _Fields.ms.ToString() + ", replays = " + _Fields.replays.ToString() + " Where id = '" + Esc(_Fields.Id) + "'";
+                string SQL = "Update RelaysSnaps Set Controller = '" + Esc(_Fields.Controller.Id) + "', RegDateTime = " + _DataLayer.dateMark() + _Fields.RegDateTime.ToString("yyyy-MM-dd HH:mm:ss") + _DataLayer.dateMark() + ", Pin = '" + Esc(_Fields.Pin.ToString()) + "', [Value] = '" + Esc(_Fields.Value.ToString()) + "', ms = " + _Fields.ms.ToString(CultureInfo.InvariantCulture) + ", replays = " + _Fields.replays.ToString(CultureInfo.InvariantCulture) + " Where id = '" + Esc(_Fields.Id) + "'";
                 return _DataLayer.ExecuteNonQuery(SQL);
             }
 
@@ -191,16 +192,15 @@ namespace AutomationClassLibrary.BusinessObjects
                     string dM = _DataLayer.dateMark();
                     DateTime d = dDT.Value;
                     SQL = "SELECT Top 1 [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + d.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "' Order By RegDateTime Desc";
-                    // Turns the query into an Id lookup by text replacement; this only happens
-                    // when a date is given.
-                    if (id)
-                        SQL = SQL.Replace("Value", "Id");
                 }
                 catch
                 {
                     return "";
                 }
             }
+            // Turns the query into an Id lookup by text replacement.
+            if (id)
+                SQL = SQL.Replace("Value", "Id");
 
             DataTable dt = _DataLayer.ReadDataTable(SQL);
             if (dt.Rows.Count > 0)
@@ -290,9 +290,9 @@ namespace AutomationClassLibrary.BusinessObjects
             return temp;
         }
         /// <summary>
-        /// First element is the average over all snapshots for the pin; second is the sum of up to
-        /// periods recent values divided by periods. With periods 10 and only 4 rows summing to 20,
-        /// the second value is 2, not 5.
+        /// First element is the average over all snapshots for the pin; second is the average of up
+        /// to periods most recent values. With periods 10 and only 4 rows summing to 20, the second
+        /// value is 5.
         /// </summary>
         public List<double> ReadAvr(string Controller, string Pin, DateTime dDT, int periods)
         {
@@ -309,12 +309,12 @@ namespace AutomationClassLibrary.BusinessObjects
                 dl.Add(0);
             }
             string dM = _DataLayer.dateMark();
-            SQL = "SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dDT.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "'";
+            SQL = "SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dDT.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "' Order By RegDateTime Desc";
             dt = _DataLayer.ReadDataTable(SQL);
             double dd = 0;
             for (int d = 0; d < dt.Rows.Count; d++)
                 dd += Convert.ToDouble(dt.Rows[d][0]);
-            dl.Add(dd / periods);
+            dl.Add(dt.Rows.Count > 0 ? dd / dt.Rows.Count : 0);
 
             return dl;
         }
@@ -345,13 +345,13 @@ namespace AutomationClassLibrary.BusinessObjects
             {
 
                 //Average Median
-                SQL = "SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By Value";
+                SQL = "SELECT [Value] FROM (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By RegDateTime Desc) As TableSS Order By Value";
                 DataTable dtA = _DataLayer.ReadDataTable(SQL);
                 double median = 0;
                 if (dtA.Rows.Count > 0)
                     median = Convert.ToDouble(dtA.Rows[(int)Convert.ToInt16(dtA.Rows.Count / 2)][0]);
 
-                SQL = "SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By Value";
+                SQL = "SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By Value";
                 DataTable dtB = _DataLayer.ReadDataTable(SQL);
                 double median_all = 0;
                 if (dtB.Rows.Count > 0)
@@ -366,13 +366,13 @@ namespace AutomationClassLibrary.BusinessObjects
                 temp.Rows.Add(dr);
 
                 //Mode
-                SQL = "Select Distinct [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS Order By DValue Desc";
+                SQL = "Select [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By RegDateTime Desc) As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
                 System.Data.DataTable dtC = _DataLayer.ReadDataTable(SQL);
                 median = 0;
                 if (dtC.Rows.Count > 0)
                     median = Convert.ToDouble(dtC.Rows[0][0]);
 
-                SQL = "Select Distinct [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS Order By DValue Desc";
+                SQL = "Select [Value] As DValue From (SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
                 System.Data.DataTable dtD = _DataLayer.ReadDataTable(SQL);
                 median_all = 0;
                 if (dtD.Rows.Count > 0)
@@ -387,35 +387,31 @@ namespace AutomationClassLibrary.BusinessObjects
                 temp.Rows.Add(dr);
 
                 // Average Range (Max - Min)
-                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS";
+                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By RegDateTime Desc) As TableSS";
                 System.Data.DataTable dtE = _DataLayer.ReadDataTable(SQL);
-                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS";
+                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS";
                 System.Data.DataTable dtF = _DataLayer.ReadDataTable(SQL);
                 dr = temp.NewRow();
                 dr["Description"] = "Average range (Max - Min)";
                 dr["Period"] = 0;
                 dr["Global"] = 0;
-                // Range, Max and Min are filled only when more than one pin is requested; a single
-                // pin gets zeros.
                 if (Pin.Count > 1)
-                {
                     dr["Description"] = Pin[id] + " " + dr["Description"];
-                    try
-                    {
-                        dr["Period"] = (Convert.ToDouble(dtE.Rows[0][0]) - Convert.ToDouble(dtE.Rows[0][1]));
-                    }
-                    catch
-                    {
-                        dr["Period"] = 0;
-                    }
-                    try
-                    {
-                        dr["Global"] = (Convert.ToDouble(dtF.Rows[0][0]) - Convert.ToDouble(dtF.Rows[0][1]));
-                    }
-                    catch
-                    {
-                        dr["Global"] = 0;
-                    }
+                try
+                {
+                    dr["Period"] = (Convert.ToDouble(dtE.Rows[0][0]) - Convert.ToDouble(dtE.Rows[0][1]));
+                }
+                catch
+                {
+                    dr["Period"] = 0;
+                }
+                try
+                {
+                    dr["Global"] = (Convert.ToDouble(dtF.Rows[0][0]) - Convert.ToDouble(dtF.Rows[0][1]));
+                }
+                catch
+                {
+                    dr["Global"] = 0;
                 }
                 temp.Rows.Add(dr);
 
@@ -425,24 +421,22 @@ namespace AutomationClassLibrary.BusinessObjects
                 dr["Period"] = 0;
                 dr["Global"] = 0;
                 if (Pin.Count > 1)
-                {
                     dr["Description"] = Pin[id] + " " + dr["Description"];
-                    try
-                    {
-                        dr["Period"] = (Convert.ToDouble(dtE.Rows[0][0]));
-                    }
-                    catch
-                    {
-                        dr["Period"] = 0;
-                    }
-                    try
-                    {
-                        dr["Global"] = (Convert.ToDouble(dtF.Rows[0][0]));
-                    }
-                    catch
-                    {
-                        dr["Global"] = 0;
-                    }
+                try
+                {
+                    dr["Period"] = (Convert.ToDouble(dtE.Rows[0][0]));
+                }
+                catch
+                {
+                    dr["Period"] = 0;
+                }
+                try
+                {
+                    dr["Global"] = (Convert.ToDouble(dtF.Rows[0][0]));
+                }
+                catch
+                {
+                    dr["Global"] = 0;
                 }
                 temp.Rows.Add(dr);
 
@@ -452,24 +446,22 @@ namespace AutomationClassLibrary.BusinessObjects
                 dr["Period"] = 0;
                 dr["Global"] = 0;
                 if (Pin.Count > 1)
-                {
                     dr["Description"] = Pin[id] + " " + dr["Description"];
-                    try
-                    {
-                        dr["Period"] = (Convert.ToDouble(dtE.Rows[0][1]));
-                    }
-                    catch
-                    {
-                        dr["Period"] = 0;
-                    }
-                    try
-                    {
-                        dr["Global"] = (Convert.ToDouble(dtF.Rows[0][1]));
-                    }
-                    catch
-                    {
-                        dr["Global"] = 0;
-                    }
+                try
+                {
+                    dr["Period"] = (Convert.ToDouble(dtE.Rows[0][1]));
+                }
+                catch
+                {
+                    dr["Period"] = 0;
+                }
+                try
+                {
+                    dr["Global"] = (Convert.ToDouble(dtF.Rows[0][1]));
+                }
+                catch
+                {
+                    dr["Global"] = 0;
                 }
                 temp.Rows.Add(dr);
 

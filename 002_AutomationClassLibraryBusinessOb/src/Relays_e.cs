@@ -66,7 +66,7 @@ namespace AutomationClassLibrary.BusinessObjects
         public bool Update()
         {
             //Ενημερώθηκαν όλα τα υπόλοιπα πεδία αλλα όχι τα pictures γι αυτό ενημερώνονται με το Execute
-            string dbString = "Update Relays Set Comments = '" + _Fields.Comments.Replace("'", "`") + "', Description = '" + _Fields.Description.ToString().Replace("'", "`") + "', Controller = '" + Quote(_Fields.Controller.Id.ToString()) + "', SLeft = " + _Fields.SLeft.ToString() + ", STop = " + _Fields.STop.ToString() + ", SWidth = " + _Fields.SWidth.ToString() + ", SHeight = " + _Fields.SHeight.ToString() + ", Pin = '" + Quote(_Fields.Pin.id.ToString()) +  "', Clickable = '" + Quote(_Fields.Clickable.ToString()) + "', OnClick = '" + _Fields.OnClick.ToString().Replace("'", "`") + "' Where id = '" + Quote(_Fields.Id) + "'";
+            string dbString = "Update Relays Set Comments = '" + _Fields.Comments.Replace("'", "''") + "', Description = '" + _Fields.Description.ToString().Replace("'", "''") + "', Controller = '" + Quote(_Fields.Controller.Id.ToString()) + "', SLeft = " + _Fields.SLeft.ToString() + ", STop = " + _Fields.STop.ToString() + ", SWidth = " + _Fields.SWidth.ToString() + ", SHeight = " + _Fields.SHeight.ToString() + ", Pin = '" + Quote(_Fields.Pin.id.ToString()) +  "', Clickable = '" + Quote(_Fields.Clickable.ToString()) + "', OnClick = '" + _Fields.OnClick.ToString().Replace("'", "`") + "' Where id = '" + Quote(_Fields.Id) + "'";
 
             if (_DataLayer.ExecuteNonQuery(dbString, null, "", ""))
             {
@@ -122,11 +122,10 @@ namespace AutomationClassLibrary.BusinessObjects
                 _Fields.Pin.name = aPin.Fields.name;
 
 
-                // The pictures come from row 0 rather than row i. A DBNull cast fails and falls
-                // back to an empty array.
+                // A DBNull picture cast fails and falls back to an empty array.
                 try           //===== Γινεται να είναι null 
                 {
-                    _Fields.pictureOn = (byte[])dbTable.Rows[0]["PictureOn"];
+                    _Fields.pictureOn = (byte[])dbTable.Rows[i]["PictureOn"];
                 }
                 catch
                 {
@@ -134,7 +133,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 }
                 try           //===== Γινεται να είναι null 
                 {
-                    _Fields.pictureOff = (byte[])dbTable.Rows[0]["PictureOff"];
+                    _Fields.pictureOff = (byte[])dbTable.Rows[i]["PictureOff"];
                 }
                 catch
                 {

@@ -40,7 +40,7 @@ namespace AutomationClassLibrary.BusinessObjects
         }
         public bool Update()
         {
-            string sqlString = "Update SensorType Set Comments = '" + _Fields.Comments.Replace("'", "`") + "', Gauge = '" + _Fields.Gauge.id.ToString().Replace("'", "`") + "', Description = '" + _Fields.Description.ToString().Replace("'", "`") + "', Calibration = '" + _Fields.Calibration.ToString().Replace("'", "`") + "' , MaxValue = " + _Fields.MaxValue.ToString(CultureInfo.InvariantCulture) + ", MinValue = " + _Fields.MinValue.ToString(CultureInfo.InvariantCulture) + " Where id = '" + _Fields.Id.Replace("'", "''") + "'";
+            string sqlString = "Update SensorType Set Comments = '" + _Fields.Comments.Replace("'", "''") + "', Gauge = '" + _Fields.Gauge.id.ToString().Replace("'", "`") + "', Description = '" + _Fields.Description.ToString().Replace("'", "''") + "', Calibration = '" + _Fields.Calibration.ToString().Replace("'", "`") + "' , MaxValue = " + _Fields.MaxValue.ToString(CultureInfo.InvariantCulture) + ", MinValue = " + _Fields.MinValue.ToString(CultureInfo.InvariantCulture) + " Where id = '" + _Fields.Id.Replace("'", "''") + "'";
             return _DataLayer.ExecuteNonQuery(sqlString, null, "", "");
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using System.Globalization;
 
 namespace AutomationClassLibrary.BusinessObjects
 {
@@ -101,7 +102,9 @@ namespace AutomationClassLibrary.BusinessObjects
             Sensors _s = new Sensors();
             // The sensor is looked up by controller id and pin joined with an apostrophe, so the
             // pin key must be built exactly this way to match getIdFromPin.
-            _s.Read(_s.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
+            string _r = _s.Read(_s.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
+            if (_r.Length > 0)
+                return _r;
             SensorType _st = new SensorType("%");
             _st.Read(_s.Fields.SensorType.Id);
 
@@ -118,7 +121,7 @@ namespace AutomationClassLibrary.BusinessObjects
             catch
             {
             }
-            _Fields.Value = Convert.ToDouble(_o);
+            _Fields.Value = Convert.ToDouble(_o, CultureInfo.InvariantCulture);
 
             // Control Filter
             double filter = _s.Fields.Filter;
@@ -160,7 +163,9 @@ namespace AutomationClassLibrary.BusinessObjects
             // Update repeats the Insert pipeline of calibration, filter and alarm, so a filtered
             // reading returns success without touching the stored row.
             Sensors _s = new Sensors();
-            _s.Read(_s.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
+            string _r = _s.Read(_s.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
+            if (_r.Length > 0)
+                return _r;
             SensorType _st = new SensorType("%");
             _st.Read(_s.Fields.SensorType.Id);
 
@@ -175,7 +180,7 @@ namespace AutomationClassLibrary.BusinessObjects
             catch
             {
             }
-            _Fields.Value = Convert.ToDouble(_o);
+            _Fields.Value = Convert.ToDouble(_o, CultureInfo.InvariantCulture);
 
             // Control Filter
             double filter = _s.Fields.Filter;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 
 namespace AutomationClassLibrary.BusinessObjects
 {
@@ -65,10 +66,10 @@ namespace AutomationClassLibrary.BusinessObjects
                 + "Controller = '" + _Fields.Controller.Id.Replace("'", "`") + "', "
                 + "RegDateTime = " + _DataLayer.dateMark() + _Fields.RegDateTime.ToString("yyyy-MM-dd HH:mm:ss") + _DataLayer.dateMark() + ", "
                 + "Pin = '" + _Fields.Pin.Replace("'", "`") + "', "
-                + "[Value] = " + _Fields.Value.ToString() + ", "
-                + "IOTValue = " + _Fields.IOTValue.ToString() + ", "
-                + "IOTms = " + _Fields.IOTms.ToString() + ", "
-                + "Alarm = " + _Fields.Alarm.ToString() + " "
+                + "[Value] = " + _Fields.Value.ToString(CultureInfo.InvariantCulture) + ", "
+                + "IOTValue = " + _Fields.IOTValue.ToString(CultureInfo.InvariantCulture) + ", "
+                + "IOTms = " + _Fields.IOTms.ToString(CultureInfo.InvariantCulture) + ", "
+                + "Alarm = " + _Fields.Alarm.ToString(CultureInfo.InvariantCulture) + " "
                 + "Where id = '" + Sql(_Fields.Id) + "'";
 
             // There is no need for the transaction. it's one query
@@ -346,16 +347,15 @@ namespace AutomationClassLibrary.BusinessObjects
                 _l.Add(0);
             }
             string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
-            // There is no Order By, so which periods rows are summed is not fixed by the query.
-            _sRead = "SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dDT.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin = '" + Sql(Pin) + "'";
+            // The newest periods readings at or before dDT.
+            _sRead = "SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dDT.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin = '" + Sql(Pin) + "' Order By RegDateTime Desc";
             dt = _DataLayer.ReadDataTable(_sRead);
             double r = 0;
             for (int i = 0; i < dt.Rows.Count; i++)
                 r += Convert.ToDouble(dt.Rows[i][0]);
-            // Dividing by periods rather than by rows found lowers the average when fewer rows
-            // exist. For example, 2 readings of 10 with periods 4 give 5. A periods value of zero
-            // gives NaN.
-            _l.Add(r / periods);
+            // The average is over the rows found, so 2 readings of 10 with periods 4 give 10; with
+            // none it is 0.
+            _l.Add(dt.Rows.Count > 0 ? r / dt.Rows.Count : 0);
 
             return _l;
         }
@@ -387,7 +387,7 @@ namespace AutomationClassLibrary.BusinessObjects
             for (int i = 0; i < Pin.Count; i++)
             {
                 // Average for Median value
-                _sRead = "SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By Value";
+                _sRead = "SELECT [Value] FROM (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Order By Value";
                 DataTable tavr = _DataLayer.ReadDataTable(_sRead);
                 double v = 0;
                 // Rows are sorted by value, and the row at index count/2 is taken. For example, 5
@@ -396,7 +396,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 if (tavr.Rows.Count > 0)
                     v = Convert.ToDouble(tavr.Rows[(Convert.ToInt16(tavr.Rows.Count / 2))][0]);
 
-                _sRead = "SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By Value";
+                _sRead = "SELECT [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By Value";
                 DataTable tgavr = _DataLayer.ReadDataTable(_sRead);
                 double vv = 0;
                 if (tgavr.Rows.Count > 0)
@@ -414,14 +414,14 @@ namespace AutomationClassLibrary.BusinessObjects
                 _dt.Rows.Add(row);
 
                 // Average Mode
-                _sRead = "Select Distinct [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS Order By DValue Desc";
+                _sRead = "Select [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
 
                 tavr = _DataLayer.ReadDataTable(_sRead);
                 v = 0;
                 if (tavr.Rows.Count > 0)
                     v = Convert.ToDouble(tavr.Rows[0][0]);
 
-                _sRead = "Select Distinct [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS Order By DValue Desc";
+                _sRead = "Select [Value] As DValue From (SELECT [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
                 tavr = _DataLayer.ReadDataTable(_sRead);
                 vv = 0;
                 if (tavr.Rows.Count > 0)
@@ -436,9 +436,9 @@ namespace AutomationClassLibrary.BusinessObjects
                 _dt.Rows.Add(row);
 
                 // Average range
-                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS";
+                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By RegDateTime Desc) As TableSS";
                 DataTable avr = _DataLayer.ReadDataTable(_sRead);
-                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS";
+                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS";
                 DataTable avvr = _DataLayer.ReadDataTable(_sRead);
 
                 row = _dt.NewRow();

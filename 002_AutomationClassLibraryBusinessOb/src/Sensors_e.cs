@@ -1,6 +1,7 @@
 using System;
 using alphaFrameWork;
 using System.Data;
+using System.Globalization;
 
 namespace AutomationClassLibrary.BusinessObjects
 {
@@ -92,11 +93,10 @@ namespace AutomationClassLibrary.BusinessObjects
         public Boolean Update()
         {
 
-            // Quotes in Comments, Description and Alarm become backticks instead of being doubled.
-            // Read turns backticks back into quotes only for Alarm. Comments must not be null, or
-            // Replace throws.
-            string Sql = "Update Sensors Set Comments = '" + _Fields.Comments.Replace("'", "`") + "'" +
-                   ", Description = '" + _Fields.Description.ToString().Replace("'", "`") + "'" +
+            // Quotes in Alarm become backticks, which Read turns back into quotes. Comments must
+            // not be null, or Replace throws.
+            string Sql = "Update Sensors Set Comments = '" + _Fields.Comments.Replace("'", "''") + "'" +
+                   ", Description = '" + _Fields.Description.ToString().Replace("'", "''") + "'" +
                    ", Alarm = '" + _Fields.Alarm.ToString().Replace("'", "`") + "'" +
                    ", Controller = '" + EscapeSql(_Fields.Controller.Id.ToString()) + "'" +
                    ",SensorType = '" + EscapeSql(_Fields.SensorType.Id.ToString()) + "' " +
@@ -104,7 +104,7 @@ namespace AutomationClassLibrary.BusinessObjects
                    ",STop = " + _Fields.STop.ToString() +
                    ",SWidth = " + _Fields.SWidth.ToString() +
                    ",SHeight = " + _Fields.SHeight.ToString() +
-                   ",Filter = " + _Fields.Filter.ToString() +
+                   ",Filter = " + _Fields.Filter.ToString(CultureInfo.InvariantCulture) +
                    ", Pin = '" + EscapeSql(_Fields.Pin.id.ToString()) + "'" +
                    ", Theme = '" + EscapeSql(_Fields.Theme.id.ToString()) + "'" +
                    " Where id = '" + EscapeSql(_Fields.Id) + "'";

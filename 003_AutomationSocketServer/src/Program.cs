@@ -60,7 +60,7 @@ namespace AutomationSocketServer
                 Console.WriteLine("Zentrova Automation Server !!");
                 String ipportminutes = "IP:" + ip + " Port:" + Port;
                 if (reloadmin > 0)
-                    ipportminutes = ipportminutes + " Reload min : " + Startdt.Subtract(DateTime.Now).Minutes.ToString() + ":" + (Startdt.Subtract(DateTime.Now).Seconds % 60).ToString() + "/" + reloadmin.ToString();
+                    ipportminutes = ipportminutes + " Reload min : " + ((int)Startdt.Subtract(DateTime.Now).TotalMinutes).ToString() + ":" + (Startdt.Subtract(DateTime.Now).Seconds % 60).ToString() + "/" + reloadmin.ToString();
                 Console.WriteLine(ipportminutes);
                 Console.WriteLine("\nwww.zentrova.example\\automation");
                 Console.WriteLine("\nWaiting ...");
@@ -137,7 +137,7 @@ namespace AutomationSocketServer
                 {
                     String[] content = File.ReadAllLines(Path);
                     ip = content[0];
-                    Port = Convert.ToInt16(content[1]);
+                    Port = Convert.ToInt32(content[1]);
                     reloadmin = Convert.ToInt16(content[2]);
                     Startdt = Startdt.AddMinutes(reloadmin);
                     Command = content[3];
@@ -266,6 +266,8 @@ namespace AutomationSocketServer
                                     Send(handler, "True" + "<EOF>");
                                     ExecDesition();
                                 }
+                                else
+                                    Send(handler, "False" + "<EOF>");
                             }
                         }
                         else
@@ -273,11 +275,14 @@ namespace AutomationSocketServer
                             handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0, new AsyncCallback(ReadCallback), state);
                         }
                     }
+                    else
+                        handler.Close();
                 }
                 catch (Exception e)
                 {
                     Console.WriteLine("\n");
                     Console.WriteLine(e.Message);
+                    ((StateObject)ar.AsyncState).workSocket.Close();
                 }
             }
 
@@ -323,15 +328,18 @@ namespace AutomationSocketServer
             private static bool WriteData(String content)
             {
                 DataTable table = new DataTable();
+                bool written = true;
                 try
                 {
                     System.IO.StringReader rdr = new System.IO.StringReader(content);
                     DataSet dataSet = new DataSet();
-                    dataSet.ReadXml(rdr);
+                    dataSet.Tables.Add(new schema().GetShemaSensorsSnaps());
+                    dataSet.ReadXml(rdr, XmlReadMode.IgnoreSchema);
                     table = dataSet.Tables[0];
                 }
                 catch
                 {
+                    return false;
                 }
                 try
                 {
@@ -348,6 +356,7 @@ namespace AutomationSocketServer
                             {
                                 EndDescription = "Error_insert_data" + "_controller/pin/ms/value:"+_write.Fields.Controller.Id+"/"+ _write.Fields.Pin + "/" + _write.Fields.IOTms.ToString()+"/"+ _write.Fields.IOTValue.ToString();
                                 EndProgram();
+                                written = false;
                             }
                         }
                         else
@@ -357,14 +366,16 @@ namespace AutomationSocketServer
                             {
                                 EndDescription = "Error_Update_data" + "_controller/pin/ms/value:" + _write.Fields.Controller.Id + "/" + _write.Fields.Pin + "/" + _write.Fields.IOTms.ToString() + "/" + _write.Fields.IOTValue.ToString();
                                 EndProgram();
+                                written = false;
                             }
                         }
                     }
                 }
                 catch
                 {
+                    return false;
                 }
-                return true;
+                return written;
             }
             private static String ReadParams(String id)
             {
