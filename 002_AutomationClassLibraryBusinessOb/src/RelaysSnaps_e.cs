@@ -393,8 +393,6 @@ namespace AutomationClassLibrary.BusinessObjects
                 System.Data.DataTable dtF = _DataLayer.ReadDataTable(SQL);
                 dr = temp.NewRow();
                 dr["Description"] = "Average range (Max - Min)";
-                dr["Period"] = 0;
-                dr["Global"] = 0;
                 if (Pin.Count > 1)
                     dr["Description"] = Pin[id] + " " + dr["Description"];
                 try
@@ -418,8 +416,6 @@ namespace AutomationClassLibrary.BusinessObjects
                 // Max
                 dr = temp.NewRow();
                 dr["Description"] = "Max";
-                dr["Period"] = 0;
-                dr["Global"] = 0;
                 if (Pin.Count > 1)
                     dr["Description"] = Pin[id] + " " + dr["Description"];
                 try
@@ -443,8 +439,6 @@ namespace AutomationClassLibrary.BusinessObjects
                 // Min
                 dr = temp.NewRow();
                 dr["Description"] = "Min";
-                dr["Period"] = 0;
-                dr["Global"] = 0;
                 if (Pin.Count > 1)
                     dr["Description"] = Pin[id] + " " + dr["Description"];
                 try
