@@ -99,7 +99,6 @@ namespace AutomationClassLibrary.BusinessObjects
         /// </summary>
         public int Read(string idToFind)
         {
-            AlphaFramework x = new AlphaFramework();
             string SQL = "SELECT id, Description, Comments, Block, InterValA, InterValD, InterValP, InterValR, Picture FROM Controllers Where Id = '" + Esc(idToFind) + "'";
             DataTable dt = _DataLayer.ReadDataTable(SQL);
             for (int i = 0; i < dt.Rows.Count; i++)

@@ -82,8 +82,7 @@ namespace AutomationClassLibrary.BusinessObjects
             try
             {
                 string dbString = "Select * From ProData Where ID = '" + Quote(idToFind) + "'";
-                DataTable dbTable = new DataTable();
-                dbTable = _DataLayer.ReadDataTable(dbString, "", "");
+                DataTable dbTable = _DataLayer.ReadDataTable(dbString, "", "");
 
                 // Every pass reads row 0, so with duplicate IDs the first row wins. The return
                 // value is still the full row count.
@@ -97,9 +96,8 @@ namespace AutomationClassLibrary.BusinessObjects
                 }
                 return dbTable.Rows.Count;
             }
-            catch (Exception ex)
+            catch
             {
-                string exString = ex.Message;
                 return -1;
             }
 

@@ -81,7 +81,6 @@ namespace AutomationClassLibrary.BusinessObjects
 
             public int Read(string idToFind)
             {
-                AlphaFramework x = new AlphaFramework();
                 string SQL = "SELECT id, Controller, RegDateTime, Pin, [Value], ms, replays FROM RelaysSnaps Where Id = '" + Esc(idToFind) + "'";
                 DataTable dt = _DataLayer.ReadDataTable(SQL);
                 for (int i = 0; i < dt.Rows.Count; i++)
@@ -349,16 +348,16 @@ namespace AutomationClassLibrary.BusinessObjects
                 DataTable dtA = _DataLayer.ReadDataTable(SQL);
                 double median = 0;
                 if (dtA.Rows.Count > 0)
-                    median = Convert.ToDouble(dtA.Rows[(int)Convert.ToInt16(dtA.Rows.Count / 2)][0]);
+                    median = Convert.ToDouble(dtA.Rows[dtA.Rows.Count / 2][0]);
 
                 SQL = "SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By Value";
                 DataTable dtB = _DataLayer.ReadDataTable(SQL);
                 double median_all = 0;
                 if (dtB.Rows.Count > 0)
-                    median_all = Convert.ToDouble(dtB.Rows[(int)Convert.ToInt16(dtB.Rows.Count / 2)][0]);
+                    median_all = Convert.ToDouble(dtB.Rows[dtB.Rows.Count / 2][0]);
 
                 DataRow dr = temp.NewRow();
-                dr["Description"] = "Average Median (" + Convert.ToInt16(dtA.Rows.Count / 2).ToString() + "th value)";
+                dr["Description"] = "Average Median (" + (dtA.Rows.Count / 2).ToString() + "th value)";
                 if (Pin.Count > 1)
                     dr["Description"] = Pin[id] + " " + dr["Description"];
                 dr["Period"] = median;

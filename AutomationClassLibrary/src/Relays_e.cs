@@ -92,7 +92,6 @@ namespace AutomationClassLibrary.BusinessObjects
         /// </summary>
         public int Read(string idToFind)
         {
-            AlphaFramework _AlphaFramework = new AlphaFramework();
             string dbString;
             dbString = "SELECT * FROM Relays Where Id = '" + Quote(idToFind) + "'";
 

@@ -51,9 +51,8 @@ namespace AutomationClassLibrary.BusinessObjects
         }
         public int Read(string idToFind)
         {
-            AlphaFramework a = new AlphaFramework();
 
-            string sqlString = "SELECT id, Description, Comments, Calibration, Gauge, MaxValue, MinValue FROM SensorType Where Id = '" + (idToFind ?? "").Replace("'", "''") + "'"; ;
+            string sqlString = "SELECT id, Description, Comments, Calibration, Gauge, MaxValue, MinValue FROM SensorType Where Id = '" + (idToFind ?? "").Replace("'", "''") + "'";
             DataTable dt = _DataLayer.ReadDataTable(sqlString, "", "");
             for (int i = 0; i < dt.Rows.Count; i++)
             {
@@ -73,7 +72,7 @@ namespace AutomationClassLibrary.BusinessObjects
         public DataTable ReadZoom(string FormName)
         {
             AlphaFramework a = new AlphaFramework();
-            string sqlString = "SELECT " + a.GetZoomTop(FormName) + " id, Description, Comments, Gauge FROM SensorType " + " Where (" + a.WhereFunc(_Fields, "SensorType", false) + ")" + "  Order By id"; ;
+            string sqlString = "SELECT " + a.GetZoomTop(FormName) + " id, Description, Comments, Gauge FROM SensorType " + " Where (" + a.WhereFunc(_Fields, "SensorType", false) + ")" + "  Order By id";
             return _DataLayer.ReadDataTable(sqlString, "", "");
         }
 

@@ -84,7 +84,6 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public int Read(string idToFind)
         {
-            alphaFrameWork.AlphaFramework ssApp = new alphaFrameWork.AlphaFramework();
             string _sRead = "SELECT id, Controller, RegDateTime, Pin, [Value], IOTValue, IOTms, Alarm FROM SensorsSnaps Where Id = '" + Sql(idToFind) + "'";
 
             DataTable dt = _DataLayer.ReadDataTable(_sRead);
@@ -394,17 +393,17 @@ namespace AutomationClassLibrary.BusinessObjects
                 // rows give index 2, the middle one, and 4 rows give index 2, the upper of the two
                 // middle values.
                 if (tavr.Rows.Count > 0)
-                    v = Convert.ToDouble(tavr.Rows[(Convert.ToInt16(tavr.Rows.Count / 2))][0]);
+                    v = Convert.ToDouble(tavr.Rows[tavr.Rows.Count / 2][0]);
 
                 _sRead = "SELECT [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By Value";
                 DataTable tgavr = _DataLayer.ReadDataTable(_sRead);
                 double vv = 0;
                 if (tgavr.Rows.Count > 0)
-                    vv = Convert.ToDouble(tgavr.Rows[(Convert.ToInt16(tgavr.Rows.Count / 2))][0]);
+                    vv = Convert.ToDouble(tgavr.Rows[tgavr.Rows.Count / 2][0]);
 
                 DataRow row;
                 row = _dt.NewRow();
-                row["Description"] = "Average Median (" + Convert.ToInt16(tavr.Rows.Count / 2).ToString() + "th value)";
+                row["Description"] = "Average Median (" + (tavr.Rows.Count / 2).ToString() + "th value)";
                 // The pin prefix is added only when several pins are requested, so single-pin
                 // labels stay short.
                 if (Pin.Count > 1)

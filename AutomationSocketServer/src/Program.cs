@@ -151,9 +151,6 @@ namespace AutomationSocketServer
             {
                 try
                 {
-                    // Data buffer for incoming data.  
-                    byte[] bytes = new Byte[1024];
-
                     // Establish the local endpoint for the socket.  
                     IPHostEntry ipHostInfo = Dns.Resolve(Dns.GetHostName());
                     IPAddress ipAddress = ipHostInfo.AddressList[ipHostInfo.AddressList.Length-1];
@@ -314,7 +311,7 @@ namespace AutomationSocketServer
                     // Retrieve the socket from the state object.  
                     Socket handler = (Socket)ar.AsyncState;
                     // Complete sending the data to the remote device.  
-                    int bytesSent = handler.EndSend(ar);
+                    handler.EndSend(ar);
 
                     handler.Shutdown(SocketShutdown.Both);
                     handler.Close();
@@ -415,11 +412,7 @@ namespace AutomationSocketServer
                 }
                 StringWriter sw = new StringWriter();
                 table.WriteXml(sw);
-                String output= sw.ToString().Replace(Environment.NewLine,"")+"<EOF>";
-                
-                
-                
-                return output;
+                return sw.ToString().Replace(Environment.NewLine,"")+"<EOF>";
             }
 
             private static string ReadMaxRelaysSnaps(string id)
@@ -439,11 +432,7 @@ namespace AutomationSocketServer
                 }
                 StringWriter sw = new StringWriter();
                 table.WriteXml(sw);
-                String output = sw.ToString().Replace(Environment.NewLine, "") +"<EOF>";
-
-
-
-                return output;
+                return sw.ToString().Replace(Environment.NewLine, "") +"<EOF>";
             }
         }
     }
