@@ -61,9 +61,9 @@ namespace AutomationClassLibrary.BusinessObjects
                 _Fields.Comments = dt.Rows[i]["Comments"].ToString();
                 _Fields.Calibration = dt.Rows[i]["Calibration"].ToString().Replace("`", "'");
                 _Fields.Gauge.id = dt.Rows[i]["Gauge"].ToString();
-                ParPin cs = new ParPin();
-                cs.Read(ParPin.TypeOfPar.GaugeValue, int.Parse(_Fields.Gauge.id));
-                _Fields.Gauge.name = cs.Fields.name;
+                ParPin gauge = new ParPin();
+                gauge.Read(ParPin.TypeOfPar.GaugeValue, int.Parse(_Fields.Gauge.id));
+                _Fields.Gauge.name = gauge.Fields.name;
                 _Fields.MaxValue = (double)dt.Rows[i]["MaxValue"];
                 _Fields.MinValue = (double)dt.Rows[i]["MinValue"];
             }

@@ -99,21 +99,21 @@ namespace AutomationClassLibrary.BusinessObjects
             if (_Fields.Id.Length < 1)
                 _Fields.Id = Guid.NewGuid().ToString();
 
-            Sensors _s = new Sensors();
+            Sensors sensor = new Sensors();
             // The sensor is looked up by controller id and pin joined with an apostrophe, so the
             // pin key must be built exactly this way to match getIdFromPin.
-            string _r = _s.Read(_s.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
-            if (_r.Length > 0)
-                return _r;
-            SensorType _st = new SensorType("%");
-            _st.Read(_s.Fields.SensorType.Id);
+            string message = sensor.Read(sensor.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
+            if (message.Length > 0)
+                return message;
+            SensorType sensorType = new SensorType("%");
+            sensorType.Read(sensor.Fields.SensorType.Id);
 
             // The sensor type's calibration script turns the raw IOTValue and IOTms into the
             // stored Value; its result comes back as text.
-            string _o = new alphaFrameWork.Code().RunFunction(_st.Fields.Calibration.ToString(), _Fields.IOTValue, _Fields.IOTms);
+            string calibrated = new alphaFrameWork.Code().RunFunction(sensorType.Fields.Calibration.ToString(), _Fields.IOTValue, _Fields.IOTms);
             try
             {
-                if (_o.Substring(0, 10).Equals("Error Line") || _o.Substring(0, 10).Equals("Can't load"))
+                if (calibrated.Substring(0, 10).Equals("Error Line") || calibrated.Substring(0, 10).Equals("Can't load"))
                 {
                     return "Error Calibration";
                 }
@@ -121,10 +121,10 @@ namespace AutomationClassLibrary.BusinessObjects
             catch
             {
             }
-            _Fields.Value = Convert.ToDouble(_o, CultureInfo.InvariantCulture);
+            _Fields.Value = Convert.ToDouble(calibrated, CultureInfo.InvariantCulture);
 
             // Control Filter
-            double filter = _s.Fields.Filter;
+            double filter = sensor.Fields.Filter;
             // A filter of zero disables the band check and every reading is stored.
             if (filter != 0)
             {
@@ -139,7 +139,7 @@ namespace AutomationClassLibrary.BusinessObjects
             }
 
             // Control Alarm
-            if (new alphaFrameWork.Code().RunFunction(_s.Fields.Alarm.ToString(), _Fields.Value, -1).Equals("true"))
+            if (new alphaFrameWork.Code().RunFunction(sensor.Fields.Alarm.ToString(), _Fields.Value, -1).Equals("true"))
                 _Fields.Alarm = 1;
             else
                 _Fields.Alarm = 0;
@@ -162,17 +162,17 @@ namespace AutomationClassLibrary.BusinessObjects
 
             // Update repeats the Insert pipeline of calibration, filter and alarm, so a filtered
             // reading returns success without touching the stored row.
-            Sensors _s = new Sensors();
-            string _r = _s.Read(_s.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
-            if (_r.Length > 0)
-                return _r;
-            SensorType _st = new SensorType("%");
-            _st.Read(_s.Fields.SensorType.Id);
+            Sensors sensor = new Sensors();
+            string message = sensor.Read(sensor.getIdFromPin(_Fields.Controller.Id + "'" + _Fields.Pin));
+            if (message.Length > 0)
+                return message;
+            SensorType sensorType = new SensorType("%");
+            sensorType.Read(sensor.Fields.SensorType.Id);
 
-            string _o = new alphaFrameWork.Code().RunFunction(_st.Fields.Calibration.ToString(), _Fields.IOTValue, _Fields.IOTms);
+            string calibrated = new alphaFrameWork.Code().RunFunction(sensorType.Fields.Calibration.ToString(), _Fields.IOTValue, _Fields.IOTms);
             try
             {
-                if (_o.Substring(0, 10).Equals("Error Line") || _o.Substring(0, 10).Equals("Can't load"))
+                if (calibrated.Substring(0, 10).Equals("Error Line") || calibrated.Substring(0, 10).Equals("Can't load"))
                 {
                     return "Error Calibration";
                 }
@@ -180,10 +180,10 @@ namespace AutomationClassLibrary.BusinessObjects
             catch
             {
             }
-            _Fields.Value = Convert.ToDouble(_o, CultureInfo.InvariantCulture);
+            _Fields.Value = Convert.ToDouble(calibrated, CultureInfo.InvariantCulture);
 
             // Control Filter
-            double filter = _s.Fields.Filter;
+            double filter = sensor.Fields.Filter;
             if (filter != 0)
             {
                 double v = ReadMax(_Fields.Controller.Id, _Fields.Pin);
@@ -194,7 +194,7 @@ namespace AutomationClassLibrary.BusinessObjects
             }
 
             // Control Alarm
-            if (new alphaFrameWork.Code().RunFunction(_s.Fields.Alarm.ToString(), _Fields.Value, -1).Equals("true"))
+            if (new alphaFrameWork.Code().RunFunction(sensor.Fields.Alarm.ToString(), _Fields.Value, -1).Equals("true"))
                 _Fields.Alarm = 1;
             else
                 _Fields.Alarm = 0;

@@ -32,7 +32,7 @@ namespace AutomationClassLibrary.BusinessObjects
             }
         }
 
-        private static string Sql(string value)
+        private static string Esc(string value)
         {
             return value == null ? null : value.Replace("'", "''");
         }
@@ -40,7 +40,7 @@ namespace AutomationClassLibrary.BusinessObjects
         public bool Insert()
         {
             // The row is first created with only its Id, and Update then fills every other column.
-            string _sInsert = "Insert Into SensorsSnaps (Id) Values ('" + Sql(_Fields.Id) + "')";
+            string _sInsert = "Insert Into SensorsSnaps (Id) Values ('" + Esc(_Fields.Id) + "')";
 
             // There is no need for a single transaction. if this operation fail i will be removed the insert.
             // in this case the is no point to roll back the opertion with the transaction          
@@ -70,7 +70,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 + "IOTValue = " + _Fields.IOTValue.ToString(CultureInfo.InvariantCulture) + ", "
                 + "IOTms = " + _Fields.IOTms.ToString(CultureInfo.InvariantCulture) + ", "
                 + "Alarm = " + _Fields.Alarm.ToString(CultureInfo.InvariantCulture) + " "
-                + "Where id = '" + Sql(_Fields.Id) + "'";
+                + "Where id = '" + Esc(_Fields.Id) + "'";
 
             // There is no need for the transaction. it's one query
             return _DataLayer.ExecuteNonQuery(_sUpdate);
@@ -78,13 +78,13 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public bool Delete(string idToDelete)
         {
-            string _sDelete = "Delete From SensorsSnaps Where id = '" + Sql(idToDelete) + "'";
+            string _sDelete = "Delete From SensorsSnaps Where id = '" + Esc(idToDelete) + "'";
             return _DataLayer.ExecuteNonQuery(_sDelete);
         }
 
         public int Read(string idToFind)
         {
-            string _sRead = "SELECT id, Controller, RegDateTime, Pin, [Value], IOTValue, IOTms, Alarm FROM SensorsSnaps Where Id = '" + Sql(idToFind) + "'";
+            string _sRead = "SELECT id, Controller, RegDateTime, Pin, [Value], IOTValue, IOTms, Alarm FROM SensorsSnaps Where Id = '" + Esc(idToFind) + "'";
 
             DataTable dt = _DataLayer.ReadDataTable(_sRead);
             // If several rows share the Id, the last one read wins; with none, the fields keep
@@ -110,15 +110,15 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public double ReadMax(string Controller, string Pin, DateTime? dDT = null)
         {
-            string _sRead = "SELECT Top 1 [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin = '" + Sql(Pin) + "' Order By RegDateTime Desc";
+            string _sRead = "SELECT Top 1 [Value] FROM SensorsSnaps Where Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "' Order By RegDateTime Desc";
             // With a reference date only readings at or before it count, so the result is the
             // value in force at that moment.
             if (dDT != null)
             {
                 try
                 {
-                    string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
-                    _sRead = "SELECT Top 1 [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + ((DateTime)dDT).ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin = '" + Sql(Pin) + "' Order By RegDateTime Desc";
+                    string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
+                    _sRead = "SELECT Top 1 [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimiter + ((DateTime)dDT).ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + " And Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "' Order By RegDateTime Desc";
                 }
                 catch
                 {
@@ -144,7 +144,7 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public DataTable ReadZoomMax(string block, DateTime dt)
         {
-            string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
+            string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
             // The newest reading per controller and pin in the block up to dt.
             string _sRead = "SELECT SensorsSnaps_1.Controller," +
                 "                SensorsSnaps_1.Pin," +
@@ -153,7 +153,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 " FROM    (SELECT SensorsSnaps.Controller, SensorsSnaps.Pin," +
                 "            MAX(SensorsSnaps.RegDateTime) AS RegDateTime" +
                 "            FROM SensorsSnaps LEFT OUTER JOIN Controllers ON SensorsSnaps.Controller = Controllers.Id" +
-                "    WHERE (Controllers.Block = '" + Sql(block) + "' And SensorsSnaps.RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + ") GROUP BY SensorsSnaps.Controller, SensorsSnaps.Pin) AS MAXSensorSnap" +
+                "    WHERE (Controllers.Block = '" + Esc(block) + "' And SensorsSnaps.RegDateTime <= " + _dDelimiter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + ") GROUP BY SensorsSnaps.Controller, SensorsSnaps.Pin) AS MAXSensorSnap" +
                 "          LEFT OUTER JOIN SensorsSnaps AS SensorsSnaps_1 ON MAXSensorSnap.RegDateTime = SensorsSnaps_1.RegDateTime" +
                 " AND MAXSensorSnap.Pin = SensorsSnaps_1.Pin AND MAXSensorSnap.Controller = SensorsSnaps_1.Controller";
 
@@ -162,16 +162,16 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public string ReadMaxId(string Controller, string Pin, DateTime? dDT = null)
         {
-            string _sRead = "SELECT Top 1 [Id] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin = '" + Sql(Pin) + "' Order By RegDateTime Desc";
+            string _sRead = "SELECT Top 1 [Id] FROM SensorsSnaps Where Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "' Order By RegDateTime Desc";
             if (dDT != null)
             {
                 try
                 {
-                    string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
+                    string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
                     _sRead = "SELECT Top 1 [Id] FROM SensorsSnaps Where RegDateTime <= " + 
-                        _dDelimeter + ((DateTime)dDT).ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + 
-                        " And Controller = '" + Sql(Controller) + "' And Pin = '" + 
-                        Sql(Pin) + "' Order By RegDateTime Desc";
+                        _dDelimiter + ((DateTime)dDT).ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + 
+                        " And Controller = '" + Esc(Controller) + "' And Pin = '" + 
+                        Esc(Pin) + "' Order By RegDateTime Desc";
                 }
                 catch
                 {
@@ -187,27 +187,27 @@ namespace AutomationClassLibrary.BusinessObjects
 
         public DataTable ReadDates(string block, DateTime dt)
         {
-            string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
+            string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
 
             // At most 600 timestamps, taken oldest first, so for long histories the most recent
             // dates are cut off.
             string _sRead = "SELECT Top 600 SensorsSnaps.RegDateTime" +
                 " FROM SensorsSnaps LEFT OUTER JOIN" +
                 " Controllers ON SensorsSnaps.Controller = Controllers.Id" +
-                " WHERE (Controllers.Block = '" + Sql(block) + "' And SensorsSnaps.RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + ") order by SensorsSnaps.RegDateTime Asc";
+                " WHERE (Controllers.Block = '" + Esc(block) + "' And SensorsSnaps.RegDateTime <= " + _dDelimiter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + ") order by SensorsSnaps.RegDateTime Asc";
 
             return _DataLayer.ReadDataTable(_sRead);
         }
 
         public DataTable ReadSnaps(DateTime dt, string Controller, string Pin, int periods)
         {
-            string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
+            string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
 
             string _sRead = "SELECT Top " + periods.ToString() +
                 " SensorsSnaps.RegDateTime, SensorsSnaps.[Value] " +
-                " FROM SensorsSnaps WHERE SensorsSnaps.Controller = '" + Sql(Controller) +
-                "' And SensorsSnaps.Pin = '" + Sql(Pin) +
-                "' And SensorsSnaps.RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter +
+                " FROM SensorsSnaps WHERE SensorsSnaps.Controller = '" + Esc(Controller) +
+                "' And SensorsSnaps.Pin = '" + Esc(Pin) +
+                "' And SensorsSnaps.RegDateTime <= " + _dDelimiter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter +
                 " order by SensorsSnaps.RegDateTime desc";
 
             DataTable dt_r = _DataLayer.ReadDataTable(_sRead);
@@ -282,15 +282,15 @@ namespace AutomationClassLibrary.BusinessObjects
 
         private int RCS(DateTime fdt, DateTime ldt, string Block = "%", string Controller = "%", string Pin = "%")
         {
-            string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
+            string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
 
             string _sRead = "SELECT Count(id) as v, '' as d FROM SensorsSnaps LEFT OUTER JOIN " +
                 " Controllers ON SensorsSnaps.Controller = dbo.Controllers.Id " +
-                " WHERE Controllers.Block Like '" + Sql(Block) + "' " +
-                "SensorsSnaps.Controller Like '" + Sql(Controller) + "'" +
-                " And SensorsSnaps.Pin Like '" + Sql(Pin) + "'" +
-                " And SensorsSnaps.RegDateTime >= " + _dDelimeter + fdt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter +
-                " And SensorsSnaps.RegDateTime <= " + _dDelimeter + ldt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter;
+                " WHERE Controllers.Block Like '" + Esc(Block) + "' " +
+                "SensorsSnaps.Controller Like '" + Esc(Controller) + "'" +
+                " And SensorsSnaps.Pin Like '" + Esc(Pin) + "'" +
+                " And SensorsSnaps.RegDateTime >= " + _dDelimiter + fdt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter +
+                " And SensorsSnaps.RegDateTime <= " + _dDelimiter + ldt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter;
 
             return Convert.ToInt32(_DataLayer.ReadDataTable(_sRead).Rows[0][0]);
         }
@@ -335,7 +335,7 @@ namespace AutomationClassLibrary.BusinessObjects
             List<double> _l = new List<double>();
             // All-time average for the pin; with no rows AVG returns NULL, Convert throws, and 0
             // is used.
-            string _sRead = "SELECT AVG([Value]) FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin = '" + Sql(Pin) + "'";
+            string _sRead = "SELECT AVG([Value]) FROM SensorsSnaps Where Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "'";
             DataTable dt = _DataLayer.ReadDataTable(_sRead);
             try
             {
@@ -345,9 +345,9 @@ namespace AutomationClassLibrary.BusinessObjects
             {
                 _l.Add(0);
             }
-            string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
+            string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
             // The newest periods readings at or before dDT.
-            _sRead = "SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dDT.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin = '" + Sql(Pin) + "' Order By RegDateTime Desc";
+            _sRead = "SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimiter + dDT.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + " And Controller = '" + Esc(Controller) + "' And Pin = '" + Esc(Pin) + "' Order By RegDateTime Desc";
             dt = _DataLayer.ReadDataTable(_sRead);
             double r = 0;
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -381,12 +381,12 @@ namespace AutomationClassLibrary.BusinessObjects
             dc.ColumnName = "Global";
             _dt.Columns.Add(dc);
 
-            string _dDelimeter = new alphaFrameWork.datalayer().dateMark();
+            string _dDelimiter = new alphaFrameWork.datalayer().dateMark();
             string _sRead = "";
             for (int i = 0; i < Pin.Count; i++)
             {
                 // Average for Median value
-                _sRead = "SELECT [Value] FROM (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Order By Value";
+                _sRead = "SELECT [Value] FROM (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimiter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Order By Value";
                 DataTable tavr = _DataLayer.ReadDataTable(_sRead);
                 double v = 0;
                 // Rows are sorted by value, and the row at index count/2 is taken. For example, 5
@@ -395,7 +395,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 if (tavr.Rows.Count > 0)
                     v = Convert.ToDouble(tavr.Rows[tavr.Rows.Count / 2][0]);
 
-                _sRead = "SELECT [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By Value";
+                _sRead = "SELECT [Value] FROM SensorsSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By Value";
                 DataTable tgavr = _DataLayer.ReadDataTable(_sRead);
                 double vv = 0;
                 if (tgavr.Rows.Count > 0)
@@ -413,14 +413,14 @@ namespace AutomationClassLibrary.BusinessObjects
                 _dt.Rows.Add(row);
 
                 // Average Mode
-                _sRead = "Select [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
+                _sRead = "Select [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimiter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
 
                 tavr = _DataLayer.ReadDataTable(_sRead);
                 v = 0;
                 if (tavr.Rows.Count > 0)
                     v = Convert.ToDouble(tavr.Rows[0][0]);
 
-                _sRead = "Select [Value] As DValue From (SELECT [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
+                _sRead = "Select [Value] As DValue From (SELECT [Value] FROM SensorsSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "') As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
                 tavr = _DataLayer.ReadDataTable(_sRead);
                 vv = 0;
                 if (tavr.Rows.Count > 0)
@@ -435,9 +435,9 @@ namespace AutomationClassLibrary.BusinessObjects
                 _dt.Rows.Add(row);
 
                 // Average range
-                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimeter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimeter + " And Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "' Order By RegDateTime Desc) As TableSS";
+                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM SensorsSnaps Where RegDateTime <= " + _dDelimiter + dt.ToString("yyyy-MM-dd HH:mm:ss") + _dDelimiter + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By RegDateTime Desc) As TableSS";
                 DataTable avr = _DataLayer.ReadDataTable(_sRead);
-                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT [Value] FROM SensorsSnaps Where Controller = '" + Sql(Controller) + "' And Pin Like '" + Sql(Pin[i]) + "') As TableSS";
+                _sRead = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT [Value] FROM SensorsSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "') As TableSS";
                 DataTable avvr = _DataLayer.ReadDataTable(_sRead);
 
                 row = _dt.NewRow();

@@ -173,9 +173,9 @@ namespace AutomationClassLibrary.BusinessObjects
             //prepare items classes
             //---------------------------------------------------------
 
-            Controllers Controller_e = new Controllers("%");
+            Controllers controller = new Controllers("%");
             // The readers are built with the "%" pattern once and reused for every row.
-            SensorType SensorType_e = new SensorType("%");
+            SensorType sensorType = new SensorType("%");
 
 
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -187,11 +187,11 @@ namespace AutomationClassLibrary.BusinessObjects
                 _Fields.Comments = dt.Rows[i]["Comments"].ToString();
                 // Controllers.Read reports failure as a string. On refusal or a miss its Fields
                 // keep the "%" values from the constructor, and those are copied here.
-                Controller_e.Read(dt.Rows[i]["Controller"].ToString());
-                _Fields.Controller = Controller_e.Fields;
+                controller.Read(dt.Rows[i]["Controller"].ToString());
+                _Fields.Controller = controller.Fields;
 
-                SensorType_e.Read(dt.Rows[i]["SensorType"].ToString());
-                _Fields.SensorType = SensorType_e.Fields;
+                sensorType.Read(dt.Rows[i]["SensorType"].ToString());
+                _Fields.SensorType = sensorType.Fields;
 
                 // These are direct unboxing casts, so the columns must hold int and double
                 // exactly. A DBNull value throws InvalidCastException.
@@ -201,19 +201,19 @@ namespace AutomationClassLibrary.BusinessObjects
                 _Fields.SHeight = (int)dt.Rows[i]["SHeight"];
                 _Fields.Alarm = dt.Rows[i]["Alarm"].ToString().Replace("`", "'");
 
-                FilPin Pin_e = new FilPin("%");
-                Pin_e.Read(dt.Rows[i]["Pin"].ToString());
-                _Fields.Pin.id = Pin_e.Fields.id;
-                _Fields.Pin.name = Pin_e.Fields.name;
+                FilPin pin = new FilPin("%");
+                pin.Read(dt.Rows[i]["Pin"].ToString());
+                _Fields.Pin.id = pin.Fields.id;
+                _Fields.Pin.name = pin.Fields.name;
 
 
-                ParPin ParPin_e = new ParPin("%");
+                ParPin theme = new ParPin("%");
                 // The Theme column is used as a row position in the ThemeStyle list, not matched
                 // against its ids. A value outside 0..8 throws IndexOutOfRangeException, and
                 // non-numeric text throws FormatException.
-                ParPin_e.Read(ParPin.TypeOfPar.ThemeStyle, Convert.ToInt16(dt.Rows[i]["Theme"].ToString()));
-                _Fields.Theme.id = ParPin_e.Fields.id;
-                _Fields.Theme.name = ParPin_e.Fields.name;
+                theme.Read(ParPin.TypeOfPar.ThemeStyle, Convert.ToInt16(dt.Rows[i]["Theme"].ToString()));
+                _Fields.Theme.id = theme.Fields.id;
+                _Fields.Theme.name = theme.Fields.name;
 
                 _Fields.Filter = (double)dt.Rows[i]["Filter"];
 

@@ -32,8 +32,8 @@ namespace AutomationSocketServer
             static DateTime Startdt = DateTime.Now;
             static System.Timers.Timer timerEnd;
             static string Path = @"customization\socketserver.ini";
-            static List<string> c = new List<string>();
-            static List<string> d = new List<string>();
+            static List<string> decisions = new List<string>();
+            static List<string> descriptions = new List<string>();
             static int Port = 8170;
             static string ip = "";
             static int reloadmin = 0;
@@ -54,7 +54,7 @@ namespace AutomationSocketServer
                 proc.StartInfo.Arguments = EndDescription;
                 proc.Start();
             }
-            private static void Waitting()
+            private static void Waiting()
             {
                 Console.Clear();
                 Console.WriteLine("Zentrova Automation Server !!");
@@ -100,22 +100,22 @@ namespace AutomationSocketServer
                 try
                 {
                     ProData _read = new ProData();
-                    c = _read.ReadZoomExec();
-                    d = _read.ReadZoomDescription();
+                    decisions = _read.ReadZoomExec();
+                    descriptions = _read.ReadZoomDescription();
                 }
                 catch
                 {
                 }
             }
-            private static void ExecDesition()
+            private static void ExecDecision()
             {
                 string results = "";
                 Code code = new Code();
-                Waitting();
-                for (int i = 0; i < c.Count; i++)
+                Waiting();
+                for (int i = 0; i < decisions.Count; i++)
                 {
-                    results = code.RunFunction(c[i]);
-                    Console.WriteLine(d[i]);
+                    results = code.RunFunction(decisions[i]);
+                    Console.WriteLine(descriptions[i]);
                     Console.WriteLine(results);
                     try
                     {
@@ -166,7 +166,7 @@ namespace AutomationSocketServer
                         SocketType.Stream, ProtocolType.Tcp);
 
                     // Bind the socket to the local endpoint and listen for incoming connections.  
-                    Waitting();
+                    Waiting();
                     listener.Bind(localEndPoint);
                     listener.Listen(100);
 
@@ -250,7 +250,7 @@ namespace AutomationSocketServer
                                 id = "";
                             }
                             contentH = contentH.Replace("<EOF>", "").Replace(Environment.NewLine, "");
-                            Waitting();
+                            Waiting();
                             Console.WriteLine("\n" +contentH);
                             if (contentH.Substring(0, 10).Equals("GetParams:"))
                                 Send(handler, ReadParams(id));
@@ -261,7 +261,7 @@ namespace AutomationSocketServer
                                 if (WriteData(contentH))
                                 {
                                     Send(handler, "True" + "<EOF>");
-                                    ExecDesition();
+                                    ExecDecision();
                                 }
                                 else
                                     Send(handler, "False" + "<EOF>");
@@ -292,7 +292,7 @@ namespace AutomationSocketServer
 
                     // Begin sending the data to the remote device.  
                     handler.BeginSend(byteData, 0, byteData.Length, 0,new AsyncCallback(SendCallback), handler);
-                    Waitting();
+                    Waiting();
                     Console.WriteLine("\n" +data);
 
                 }
@@ -330,7 +330,7 @@ namespace AutomationSocketServer
                 {
                     System.IO.StringReader rdr = new System.IO.StringReader(content);
                     DataSet dataSet = new DataSet();
-                    dataSet.Tables.Add(new schema().GetShemaSensorsSnaps());
+                    dataSet.Tables.Add(new schema().GetSchemaSensorsSnaps());
                     dataSet.ReadXml(rdr, XmlReadMode.IgnoreSchema);
                     table = dataSet.Tables[0];
                 }
@@ -377,7 +377,7 @@ namespace AutomationSocketServer
             private static String ReadParams(String id)
             {
                 schema schema = new schema();
-                DataTable table = schema.GetShemaParams();
+                DataTable table = schema.GetSchemaParams();
                 DataRow newRow;
                 Controllers controllers = new Controllers();
                 controllers.Read(id);
@@ -418,7 +418,7 @@ namespace AutomationSocketServer
             private static string ReadMaxRelaysSnaps(string id)
             {
                 schema schema = new schema();
-                DataTable table = schema.GetShemaParams();
+                DataTable table = schema.GetSchemaParams();
                 DataRow newRow;
                 RelaysSnaps _read = new RelaysSnaps();
                 DataTable data= _read.ReadZoomMaxFromController(id);
@@ -439,7 +439,7 @@ namespace AutomationSocketServer
 
     class schema
     {
-        public DataTable GetShemaParams()
+        public DataTable GetSchemaParams()
         {
             // Create new DataTable.
             DataTable table = new DataTable("Params");
@@ -457,7 +457,7 @@ namespace AutomationSocketServer
             table.Columns.Add(column);
             return table;
         }
-        public DataTable GetShemaSensorsSnaps()
+        public DataTable GetSchemaSensorsSnaps()
         {
             // Create new DataTable.
             DataTable table = new DataTable("SensorsSnaps");
