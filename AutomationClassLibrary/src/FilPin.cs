@@ -209,11 +209,11 @@ namespace AutomationClassLibrary.BusinessObjects
         //Read Function
         //----------------------------------------------------------------------------------------------
         //----------------------------------------------------------------------------------------------
-        public void Read(TypeOfPar K, int idToFind)
+        public void Read(TypeOfPar type, int idToFind)
         {
 
             ParPin_e ParPin_e = new ParPin_e();
-            ParPin_e.Read(K, idToFind);
+            ParPin_e.Read(type, idToFind);
 
             // This replaces the model object, so a reference to the earlier Fields no longer
             // follows this instance.
@@ -229,11 +229,11 @@ namespace AutomationClassLibrary.BusinessObjects
         //ReadZoom Function
         //----------------------------------------------------------------------------------------------
         //----------------------------------------------------------------------------------------------
-        public DataTable ReadZoom(TypeOfPar K)
+        public DataTable ReadZoom(TypeOfPar type)
         {
 
             ParPin_e ParPin_e = new ParPin_e();
-            return ParPin_e.ReadZoom(K);
+            return ParPin_e.ReadZoom(type);
 
         }
 

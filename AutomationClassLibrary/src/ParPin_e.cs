@@ -35,9 +35,9 @@ namespace AutomationClassLibrary.BusinessObjects
         //Read Function
         //----------------------------------------------------------------------------------------------
         //----------------------------------------------------------------------------------------------
-        public void Read(ParPin.TypeOfPar K, int idToFind)
+        public void Read(ParPin.TypeOfPar type, int idToFind)
         {
-            DataTable dt = GetTable(K);
+            DataTable dt = GetTable(type);
 
             // DataTable column lookup ignores case when there is no exact match, so "ID" and
             // "Name" find "id" and "name". The row is taken by position. For Status, GaugeValue
@@ -55,15 +55,15 @@ namespace AutomationClassLibrary.BusinessObjects
         //ReadZoom Function
         //----------------------------------------------------------------------------------------------
         //----------------------------------------------------------------------------------------------
-        public DataTable ReadZoom(ParPin.TypeOfPar K)
+        public DataTable ReadZoom(ParPin.TypeOfPar type)
         {
-            return GetTable(K);
+            return GetTable(type);
 
         }
 
 
 
-        private DataTable GetTable(ParPin.TypeOfPar K)
+        private DataTable GetTable(ParPin.TypeOfPar type)
         {
             DataTable dt = new DataTable("Result");
 
@@ -74,43 +74,43 @@ namespace AutomationClassLibrary.BusinessObjects
 
             // The first row is created before the switch, and each case fills it before adding
             // more rows.
-            DataRow drmt = dt.NewRow();
-            switch (K)
+            DataRow row = dt.NewRow();
+            switch (type)
             {
                 case ParPin.TypeOfPar.Status:
 
-                    drmt["id"] = "0";
-                    drmt["name"] = _s.G(1);
-                    dt.Rows.Add(drmt);
+                    row["id"] = "0";
+                    row["name"] = _s.G(1);
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "1";
-                    drmt["name"] = _s.G(2);
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "1";
+                    row["name"] = _s.G(2);
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "2";
-                    drmt["name"] = _s.G(3);
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "2";
+                    row["name"] = _s.G(3);
+                    dt.Rows.Add(row);
 
                     break;
 
 
                 case ParPin.TypeOfPar.GaugeValue:
 
-                    drmt["id"] = "0";
-                    drmt["name"] = _s.G(6);
-                    dt.Rows.Add(drmt);
+                    row["id"] = "0";
+                    row["name"] = _s.G(6);
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "1";
-                    drmt["name"] = _s.G(7);
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "1";
+                    row["name"] = _s.G(7);
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "2";
-                    drmt["name"] = _s.G(8);
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "2";
+                    row["name"] = _s.G(8);
+                    dt.Rows.Add(row);
 
                     break;
 
@@ -130,10 +130,10 @@ namespace AutomationClassLibrary.BusinessObjects
 
                         }
 
-                        drmt = dt.NewRow();
-                        drmt["id"] = st;
-                        drmt["name"] = "Block " + st;
-                        dt.Rows.Add(drmt);
+                        row = dt.NewRow();
+                        row["id"] = st;
+                        row["name"] = "Block " + st;
+                        dt.Rows.Add(row);
 
                     }
 
@@ -144,49 +144,49 @@ namespace AutomationClassLibrary.BusinessObjects
                 // with ids starting at 0.
                 case ParPin.TypeOfPar.ThemeStyle:
 
-                    drmt["id"] = "0";
-                    drmt["name"] = "Black";
-                    dt.Rows.Add(drmt);
+                    row["id"] = "0";
+                    row["name"] = "Black";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "1";
-                    drmt["name"] = "Blue";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "1";
+                    row["name"] = "Blue";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "2";
-                    drmt["name"] = "Metro";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "2";
+                    row["name"] = "Metro";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "3";
-                    drmt["name"] = "Nome";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "3";
+                    row["name"] = "Nome";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "4";
-                    drmt["name"] = "Office2016Black";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "4";
+                    row["name"] = "Office2016Black";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "5";
-                    drmt["name"] = "Office2016Colorful";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "5";
+                    row["name"] = "Office2016Colorful";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "6";
-                    drmt["name"] = "Office2016Gray";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "6";
+                    row["name"] = "Office2016Gray";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "7";
-                    drmt["name"] = "Office2016White";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "7";
+                    row["name"] = "Office2016White";
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "8";
-                    drmt["name"] = "Silver";
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "8";
+                    row["name"] = "Silver";
+                    dt.Rows.Add(row);
 
 
                     break;
@@ -195,14 +195,14 @@ namespace AutomationClassLibrary.BusinessObjects
                 default:
 
 
-                    drmt["id"] = "";
-                    drmt["name"] = _s.G(4);
-                    dt.Rows.Add(drmt);
+                    row["id"] = "";
+                    row["name"] = _s.G(4);
+                    dt.Rows.Add(row);
 
-                    drmt = dt.NewRow();
-                    drmt["id"] = "1";
-                    drmt["name"] = _s.G(5);
-                    dt.Rows.Add(drmt);
+                    row = dt.NewRow();
+                    row["id"] = "1";
+                    row["name"] = _s.G(5);
+                    dt.Rows.Add(row);
 
 
                     break;

@@ -340,17 +340,17 @@ namespace AutomationClassLibrary.BusinessObjects
 
             string dM = _DataLayer.dateMark();
             string SQL = "";
-            for (int id = 0; id < Pin.Count; id++)
+            for (int i = 0; i < Pin.Count; i++)
             {
 
                 //Average Median
-                SQL = "SELECT [Value] FROM (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By RegDateTime Desc) As TableSS Order By Value";
+                SQL = "SELECT [Value] FROM (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Order By Value";
                 DataTable dtA = _DataLayer.ReadDataTable(SQL);
                 double median = 0;
                 if (dtA.Rows.Count > 0)
                     median = Convert.ToDouble(dtA.Rows[dtA.Rows.Count / 2][0]);
 
-                SQL = "SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By Value";
+                SQL = "SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By Value";
                 DataTable dtB = _DataLayer.ReadDataTable(SQL);
                 double median_all = 0;
                 if (dtB.Rows.Count > 0)
@@ -359,19 +359,19 @@ namespace AutomationClassLibrary.BusinessObjects
                 DataRow dr = temp.NewRow();
                 dr["Description"] = "Average Median (" + (dtA.Rows.Count / 2).ToString() + "th value)";
                 if (Pin.Count > 1)
-                    dr["Description"] = Pin[id] + " " + dr["Description"];
+                    dr["Description"] = Pin[i] + " " + dr["Description"];
                 dr["Period"] = median;
                 dr["Global"] = median_all;
                 temp.Rows.Add(dr);
 
                 //Mode
-                SQL = "Select [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By RegDateTime Desc) As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
+                SQL = "Select [Value] As DValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By RegDateTime Desc) As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
                 System.Data.DataTable dtC = _DataLayer.ReadDataTable(SQL);
                 median = 0;
                 if (dtC.Rows.Count > 0)
                     median = Convert.ToDouble(dtC.Rows[0][0]);
 
-                SQL = "Select [Value] As DValue From (SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
+                SQL = "Select [Value] As DValue From (SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "') As TableSS Group By [Value] Order By Count(*) Desc, DValue Desc";
                 System.Data.DataTable dtD = _DataLayer.ReadDataTable(SQL);
                 median_all = 0;
                 if (dtD.Rows.Count > 0)
@@ -380,20 +380,20 @@ namespace AutomationClassLibrary.BusinessObjects
                 dr = temp.NewRow();
                 dr["Description"] = "Average Mode (more often value)";
                 if (Pin.Count > 1)
-                    dr["Description"] = Pin[id] + " " + dr["Description"];
+                    dr["Description"] = Pin[i] + " " + dr["Description"];
                 dr["Period"] = median;
                 dr["Global"] = median_all;
                 temp.Rows.Add(dr);
 
                 // Average Range (Max - Min)
-                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "' Order By RegDateTime Desc) As TableSS";
+                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT Top " + periods.ToString() + " [Value] FROM RelaysSnaps Where RegDateTime <= " + dM + dt.ToString("yyyy-MM-dd HH:mm:ss") + dM + " And Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "' Order By RegDateTime Desc) As TableSS";
                 System.Data.DataTable dtE = _DataLayer.ReadDataTable(SQL);
-                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[id]) + "') As TableSS";
+                SQL = "Select Max([Value]) As MaxValue, Min([Value]) As MinValue From (SELECT [Value] FROM RelaysSnaps Where Controller = '" + Esc(Controller) + "' And Pin Like '" + Esc(Pin[i]) + "') As TableSS";
                 System.Data.DataTable dtF = _DataLayer.ReadDataTable(SQL);
                 dr = temp.NewRow();
                 dr["Description"] = "Average range (Max - Min)";
                 if (Pin.Count > 1)
-                    dr["Description"] = Pin[id] + " " + dr["Description"];
+                    dr["Description"] = Pin[i] + " " + dr["Description"];
                 try
                 {
                     dr["Period"] = (Convert.ToDouble(dtE.Rows[0][0]) - Convert.ToDouble(dtE.Rows[0][1]));
@@ -416,7 +416,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 dr = temp.NewRow();
                 dr["Description"] = "Max";
                 if (Pin.Count > 1)
-                    dr["Description"] = Pin[id] + " " + dr["Description"];
+                    dr["Description"] = Pin[i] + " " + dr["Description"];
                 try
                 {
                     dr["Period"] = (Convert.ToDouble(dtE.Rows[0][0]));
@@ -439,7 +439,7 @@ namespace AutomationClassLibrary.BusinessObjects
                 dr = temp.NewRow();
                 dr["Description"] = "Min";
                 if (Pin.Count > 1)
-                    dr["Description"] = Pin[id] + " " + dr["Description"];
+                    dr["Description"] = Pin[i] + " " + dr["Description"];
                 try
                 {
                     dr["Period"] = (Convert.ToDouble(dtE.Rows[0][1]));
