@@ -324,7 +324,7 @@ namespace AutomationSocketServer
             }
             private static bool WriteData(String content)
             {
-                DataTable table = new DataTable();
+                DataTable table;
                 bool written = true;
                 try
                 {
